@@ -1,0 +1,15 @@
+using OblaVo.Bacchus.BusinessObjects.Common;
+
+namespace OfflineAudit.Server.WebServices.Adapters
+{
+    using OblaVo.Bacchus.BusinessObjects.Incidents;
+
+    public interface IAttachmentFetcher
+    {
+        /// <summary>
+        /// The offset is a long so positions past the int range can be addressed, while chunksize
+        /// limits how much one call returns.
+        /// </summary>
+        AttachmentData GetAttachmentChunk(DataContracts.AttachmentService.AttachmentItemTypeContract type, int attachmentFileID, long offset, int chunksize);
+    }
+}

@@ -1,6 +1,5 @@
 using System.ServiceModel;
-using OfflineAudit.Contracts.DataContracts.AttachmentService;
-using OfflineAudit.Server.Contracts.DataContracts.AttachmentService;
+using OfflineAudit.DataContracts.AttachmentService;
 
 namespace OfflineAudit.Contracts.ServiceContracts
 {

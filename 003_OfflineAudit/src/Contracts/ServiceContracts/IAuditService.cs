@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.ServiceModel;
-using OfflineAudit.Contracts.DataContracts.AuditService;
-using OfflineAudit.Contracts.DataContracts.BusinessObjects;
-using OfflineAudit.Server.Contracts.DataContracts.AuditService;
+using OfflineAudit.DataContracts.AuditService;
+using OfflineAudit.DataContracts.BusinessObjects;
 
 namespace OfflineAudit.Contracts.ServiceContracts
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.ServiceModel;
-using OfflineAudit.Contracts.DataContracts.BusinessObjects;
-using OfflineAudit.Server.Contracts.DataContracts;
-using OfflineAudit.Server.Contracts.DataContracts.AuditService;
+using OfflineAudit.DataContracts.BusinessObjects;
+using OfflineAudit.DataContracts;
+using OfflineAudit.DataContracts.AuditService;
 
 namespace OfflineAudit.Contracts.ServiceContracts
 {

@@ -1,7 +1,7 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
 
-namespace OfflineAudit.Contracts.DataContracts.AttachmentService
+namespace OfflineAudit.DataContracts.AttachmentService
 {
     /// <summary>
     /// Uses the same Order values as the response contracts, so the shared fields line up in the

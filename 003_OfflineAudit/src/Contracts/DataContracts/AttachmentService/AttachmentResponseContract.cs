@@ -1,7 +1,7 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
 
-namespace OfflineAudit.Contracts.DataContracts.AttachmentService
+namespace OfflineAudit.DataContracts.AttachmentService
 {
     /// <summary>
     /// Binary form of the attachment chunk reply. Its members and Order values match

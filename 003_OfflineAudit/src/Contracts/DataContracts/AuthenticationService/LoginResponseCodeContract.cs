@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace OfflineAudit.Contracts.DataContracts.AuthenticationService
+namespace OfflineAudit.DataContracts.AuthenticationService
 {
 	/// <summary>
 	/// A more refined enumeration for LoginFailureReasons indicating which failure reasons the

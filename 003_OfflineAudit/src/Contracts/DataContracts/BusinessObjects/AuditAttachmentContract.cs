@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
+namespace OfflineAudit.DataContracts.BusinessObjects
 {
     /// <summary>
     /// Named attachment group holding one or more stored files.
@@ -20,5 +20,8 @@ namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
         /// </summary>
         [DataMember(Order = 5)]
         public IEnumerable<AuditAttachmentItemContract> Items { get; set; }
+
+        [DataMember(Order = 1)]
+        public int ChecklistQuestionID { get; set; }
     }
 }

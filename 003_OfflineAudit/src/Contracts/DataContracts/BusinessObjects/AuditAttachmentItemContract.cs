@@ -1,10 +1,9 @@
 using System;
 using System.Runtime.Serialization;
 
-using OfflineAudit.Contracts.DataContracts.BusinessObjects;
-using OfflineAudit.Server.Contracts.DataContracts.AuditService;
+using OfflineAudit.DataContracts.AuditService;
 
-namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
+namespace OfflineAudit.DataContracts.BusinessObjects
 {
     /// <summary>
     /// One stored file within an attachment. ID and Type are the values a chunk request refers to.

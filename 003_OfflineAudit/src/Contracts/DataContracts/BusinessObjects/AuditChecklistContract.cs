@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using OfflineAudit.Contracts.DataContracts.BusinessObjects;
-using OfflineAudit.Server.Contracts.DataContracts.AuditService;
-
-namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
+namespace OfflineAudit.DataContracts.BusinessObjects
 {
     /// <summary>
     /// Checklist instance within an audit, together with its answered questions.

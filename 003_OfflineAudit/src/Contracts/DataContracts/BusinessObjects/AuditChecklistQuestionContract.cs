@@ -1,12 +1,9 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using OfflineAudit.Contracts.DataContracts.BusinessObjects;
-using OfflineAudit.Server.Contracts.DataContracts.AuditService;
-using OfflineAudit.Server.Contracts.DataContracts.AuditService;
-using OfflineAudit.Server.Contracts.DataContracts.AuditService;
-using OfflineAudit.Server.Contracts.DataContracts.AuditService;
+using OfflineAudit.DataContracts.AuditService;
 
-namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
+namespace OfflineAudit.DataContracts.BusinessObjects
 {
     /// <summary>
     /// Several members share an Order value, for example 20, 15, 10 and 5. DataContractSerializer
@@ -115,5 +112,41 @@ namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
         /// </summary>
         [DataMember(Order = 3)]
         public bool NotApplicable { get; set; }
+
+        /// <summary>
+        /// Added members take Orders above ID, one each, so none of them ties.
+        /// </summary>
+        [DataMember(Order = 43)]
+        public IEnumerable<AuditChecklistQuestionAreaOfStandardContract> AreaOfStandards { get; set; }
+
+        [DataMember(Order = 44)]
+        public string AdditionalDetails { get; set; }
+
+        [DataMember(Order = 45)]
+        public bool NoResponseNCRaiseAsOccInc { get; set; }
+
+        [DataMember(Order = 46)]
+        public int? NoResponseNCRiskAssessmentID { get; set; }
+
+        [DataMember(Order = 47)]
+        public bool PartialResponseNCRaiseAsOccInc { get; set; }
+
+        [DataMember(Order = 48)]
+        public int? PartialResponseNCRiskAssessmentID { get; set; }
+
+        [DataMember(Order = 49)]
+        public int? SecondaryResponseID { get; set; }
+
+        [DataMember(Order = 50)]
+        public bool NoResponseSecondaryResponseRequired { get; set; }
+
+        [DataMember(Order = 51)]
+        public bool PartialResponseSecondaryResponseRequired { get; set; }
+
+        [DataMember(Order = 52)]
+        public IEnumerable<AuditChecklistQuestionAuditorActionContract> AuditorActions { get; set; }
+
+        [DataMember(Order = 53)]
+        public string ActionNotes { get; set; }
     }
 }

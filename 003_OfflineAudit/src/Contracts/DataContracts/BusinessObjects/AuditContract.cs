@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using OfflineAudit.Server.Contracts.DataContracts.AuditService;
+using OfflineAudit.DataContracts.AuditService;
 
-namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
+namespace OfflineAudit.DataContracts.BusinessObjects
 {
     /// <summary>
     /// Order 100 is the highest, so CheckoutIdentifier is written last. Order 58 and 23 are unused.
@@ -165,6 +165,15 @@ namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
         [DataMember(Order = 40)]
         public IEnumerable<AuditObservationFindingContract> ObservationFindings { get; set; }
 
+        [DataMember(Order = 39)]
+        public IEnumerable<AuditOccurrenceIncidentFindingContract> OccurrenceIncidentFindings { get; set; }
+
+        [DataMember(Order = 38)]
+        public bool RaiseFindingAsOccurrenceIncident { get; set; }
+
+        [DataMember(Order = 37)]
+        public string TitleSource { get; set; }
+
         /// <summary>
         /// The Reference collections carry lookup rows so the offline client can resolve IDs
         /// without a server call.
@@ -225,6 +234,18 @@ namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
 
         [DataMember(Order = 17)]
         public IEnumerable<AuditUserDefinedField2Contract> UserDefinedField2References { get; set; }
+
+        [DataMember(Order = 16)]
+        public IEnumerable<RiskContract> RiskReferences { get; set; }
+
+        [DataMember(Order = 15)]
+        public IEnumerable<HazardRegisterContract> HazardRegisterReferences { get; set; }
+
+        [DataMember(Order = 14)]
+        public IEnumerable<AssetRegisterContract> AssetRegisterReferences { get; set; }
+
+        [DataMember(Order = 13)]
+        public IEnumerable<SecondaryResponseContract> SecondaryResponseReferences { get; set; }
 
         #endregion
     }

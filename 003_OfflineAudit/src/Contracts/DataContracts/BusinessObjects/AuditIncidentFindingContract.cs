@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
+namespace OfflineAudit.DataContracts.BusinessObjects
 {
     /// <summary>
     /// Incident finding. Every reference is a nullable ID, so a finding can be sent with only some

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
+namespace OfflineAudit.DataContracts.BusinessObjects
 {
     /// <summary>
     /// CreatedByPersonID is not nullable, so it is 0 when unset, unlike CreatedDateTime, which can

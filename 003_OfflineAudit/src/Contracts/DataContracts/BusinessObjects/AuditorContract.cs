@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
+namespace OfflineAudit.DataContracts.BusinessObjects
 {
     /// <summary>
     /// Same shape as AuditeeContract, but a different data contract name, so the two cannot be

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
+namespace OfflineAudit.DataContracts.BusinessObjects
 {
 	/// <summary>
 	/// Represents the type of Scope object.
@@ -54,6 +54,15 @@ namespace OfflineAudit.Contracts.DataContracts.BusinessObjects
 		/// The scope item is a product or service.
 		/// </summary>
 		[EnumMember]
-		ProductService
+		ProductService,
+
+		[EnumMember]
+		Risk,
+
+		[EnumMember]
+		HazardRegister,
+
+		[EnumMember]
+		AssetRegister
 	}
 }

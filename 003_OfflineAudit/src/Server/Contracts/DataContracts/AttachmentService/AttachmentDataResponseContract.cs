@@ -1,8 +1,7 @@
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using OfflineAudit.Contracts.DataContracts.AttachmentService;
 
-namespace OfflineAudit.Server.Contracts.DataContracts.AttachmentService
+namespace OfflineAudit.DataContracts.AttachmentService
 {
     /// <summary>
     /// Paired with AttachmentResponseContract, but ChunkData is a string here rather than a byte

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 
-namespace OfflineAudit.Server.Contracts.DataContracts.AttachmentService
+namespace OfflineAudit.DataContracts.AttachmentService
 {
     /// <summary>
     /// Text-payload upload chunk. UploadTicket ties the chunks of one upload together across calls.

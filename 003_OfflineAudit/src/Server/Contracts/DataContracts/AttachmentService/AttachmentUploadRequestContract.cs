@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
 
-namespace OfflineAudit.Server.Contracts.DataContracts.AttachmentService
+namespace OfflineAudit.DataContracts.AttachmentService
 {
     /// <summary>
     /// Binary form of the upload chunk. Its fields and Order values are the same as

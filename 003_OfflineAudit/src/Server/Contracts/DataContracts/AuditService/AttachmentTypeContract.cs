@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace OfflineAudit.Server.Contracts.DataContracts.AuditService
+namespace OfflineAudit.DataContracts.AuditService
 {
     /// <summary>
     /// Represents the physical type of the attachment
@@ -20,5 +20,11 @@ namespace OfflineAudit.Server.Contracts.DataContracts.AuditService
         /// </summary>
         [EnumMember]
         Url,
+
+        /// <summary>
+        /// Indicates the attachment is a path the server stores as a reference.
+        /// </summary>
+        [EnumMember]
+        DataBase,
     }
 }

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using OfflineAudit.Contracts.DataContracts.BusinessObjects;
-using OfflineAudit.Server.Contracts.DataContracts.AuditService;
-
-namespace OfflineAudit.Server.Contracts.DataContracts.AuditService
+namespace OfflineAudit.DataContracts.AuditService
 {
     /// <summary>
     /// Reusable checklist definition without per-audit answers. Questions is a List rather than an

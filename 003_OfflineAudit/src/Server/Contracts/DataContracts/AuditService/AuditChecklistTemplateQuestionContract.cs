@@ -1,8 +1,7 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
-using OfflineAudit.Contracts.DataContracts.BusinessObjects;
-
-namespace OfflineAudit.Server.Contracts.DataContracts.AuditService
+namespace OfflineAudit.DataContracts.AuditService
 {
     /// <summary>
     /// Unlike the audit question contract, Order values here ascend in declaration order, so
@@ -38,6 +37,9 @@ namespace OfflineAudit.Server.Contracts.DataContracts.AuditService
         /// </summary>
         [DataMember(Order = 32)]
         public int? AvailableScore { get; set; }
+
+        [DataMember(Order = 33)]
+        public List<AuditChecklistTemplateQuestionAreaOfStandardContract> AreaOfStandards { get; set; }
 
         [DataMember(Order = 40)]
         public string Guidance { get; set; }

@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-namespace OfflineAudit.Server.Contracts.DataContracts.AuditService
+namespace OfflineAudit.DataContracts.AuditService
 {
     /// <summary>
     /// Represents a predefined audit checklist question response.

@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+
+namespace OfflineAudit.DataContracts.AuthenticationService
+{
+    [DataContract(Namespace = Namespaces.UnitOfWorkNamespace)]
+    public class LoginRequestContract
+    {
+        [DataMember(Order = 20)]
+        public string Username { get; set; }
+
+        [DataMember(Order = 15)]
+        public string Password { get; set; }
+
+        [DataMember(Order = 10)]
+        public string DatabaseName { get; set; }
+
+        [DataMember(Order = 5)]
+        public bool UseQPulseAuthentication { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace OfflineAudit.DataContracts.BusinessObjects
+{
+    [DataContract(Namespace = Namespaces.UnitOfWorkNamespace)]
+    public class AuditStatusContract
+    {
+        [DataMember(Order = 10)]
+        public int ID { get; set; }
+
+        [DataMember(Order = 5)]
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace OfflineAudit.DataContracts.BusinessObjects
+{
+    [DataContract(Namespace = Namespaces.UnitOfWorkNamespace)]
+    public class ClassificationListContract
+    {
+        [DataMember(Order = 15)]
+        public int TypeID { get; set; }
+
+        [DataMember(Order = 10)]
+        public string Name { get; set; }
+
+        [DataMember(Order = 5)]
+        public List<ClassificationListItemContract> Items { get; set; }
+    }
+}

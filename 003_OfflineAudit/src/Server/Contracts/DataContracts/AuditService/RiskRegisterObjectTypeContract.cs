@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace OfflineAudit.DataContracts.AuditService
+{
+    [DataContract]
+    public enum RiskRegisterObjectTypeContract
+    {
+        [EnumMember]
+        HazardRegister,
+
+        [EnumMember]
+        Incident
+    }
+}

@@ -11,7 +11,6 @@ using OfflineAudit.Server.WebServices.Helpers;
 
 namespace OfflineAudit.Server.WebServices.Adapters
 {
-    using FilterConditions = OblaVo.Filters.Conditions;
 
     public class AuditFetcherAdapter : IAuditFetcher
     {

@@ -1,8 +1,6 @@
-using OblaVo.Bacchus.BusinessObjects.Common;
 
 namespace OfflineAudit.Server.WebServices.Adapters
 {
-    using OblaVo.Bacchus.BusinessObjects.Incidents;
 
     public interface IAttachmentFetcher
     {

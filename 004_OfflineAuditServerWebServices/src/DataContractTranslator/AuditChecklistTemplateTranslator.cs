@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using OblaVo.Bacchus.BusinessObjects.Audits;
 using OfflineAudit.DataContracts.AuditService;
-using OfflineAudit.DataContracts.BusinessObjects;
 
 namespace OfflineAudit.Server.WebServices.DataContractTranslator
 {

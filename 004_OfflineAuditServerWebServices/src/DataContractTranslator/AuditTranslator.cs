@@ -5,7 +5,6 @@ using System.Linq;
 using Bacchus.BusinessObjects.Risk;
 using OblaVo.Bacchus.BusinessObjects.Audits;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Documents;
 using OblaVo.Bacchus.BusinessObjects.Incidents;
 using OblaVo.Bacchus.BusinessObjects.Occurrences;
 using OfflineAudit.DataContracts.AuditService;
@@ -531,13 +530,13 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
             switch (result)
             {
                 case QuestionPredefinedResult.Pass:
-                    return ChecklistQuestionPredefinedResponseContract.Pass;
+                    return ChecklistQuestionPredefinedResponseContract.Yes;
                 case QuestionPredefinedResult.Fail:
-                    return ChecklistQuestionPredefinedResponseContract.Fail;
+                    return ChecklistQuestionPredefinedResponseContract.No;
                 case QuestionPredefinedResult.PartialPass:
-                    return ChecklistQuestionPredefinedResponseContract.PartialPass;
+                    return ChecklistQuestionPredefinedResponseContract.Partial;
                 case QuestionPredefinedResult.NotSpecified:
-                    return ChecklistQuestionPredefinedResponseContract.NotSpecified;
+                    return ChecklistQuestionPredefinedResponseContract.None;
                 default:
                     throw new InvalidDataException("Unexpected value for QuestionPredefinedResult");
             }
@@ -1071,9 +1070,9 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
         }
 
         /// <summary>
-        /// The cache check only matches entries whose ObjectType is Incident. Any other entry with
-        /// the same ID is not treated as a hit, and the item is fetched and added again. An offline
-        /// API or an exception gives null and caches nothing.
+        /// The cache check matches entries with the ObjectType the register translator sets
+        /// (HazardRegister), so each register is fetched and added once. An offline API or an
+        /// exception gives null and caches nothing.
         /// </summary>
         private int? GetHazardRegisterID(int hazardID)
         {
@@ -1082,7 +1081,7 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
                 return null;
             }
 
-            var hazardRegisterContract = HazardRegisterReferences.FirstOrDefault(r => r.ID == hazardID && r.ObjectType == RiskRegisterObjectTypeContract.Incident);
+            var hazardRegisterContract = HazardRegisterReferences.FirstOrDefault(r => r.ID == hazardID && r.ObjectType == RiskRegisterObjectTypeContract.HazardRegister);
             if (hazardRegisterContract != null) return hazardRegisterContract.ID;
 
             int? riskRegisterHazardID = null;
@@ -1102,7 +1101,7 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
         }
 
         /// <summary>
-        /// Same rules as GetHazardRegisterID: cache hits require ObjectType Incident, and an
+        /// Same rules as GetHazardRegisterID: cache hits require ObjectType HazardRegister, and an
         /// offline API or a failure gives null without caching.
         /// </summary>
         private int? GetAssetRegisterID(int assetID)
@@ -1112,7 +1111,7 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
                 return null;
             }
 
-            var assetRegisterContract = AssetRegisterReferences.FirstOrDefault(r => r.ID == assetID && r.ObjectType == RiskRegisterObjectTypeContract.Incident);
+            var assetRegisterContract = AssetRegisterReferences.FirstOrDefault(r => r.ID == assetID && r.ObjectType == RiskRegisterObjectTypeContract.HazardRegister);
             if (assetRegisterContract != null) return assetRegisterContract.ID;
 
             int? riskRegisterAssetID = null;

@@ -1,6 +1,5 @@
 #region Using Directives
 
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using OblaVo.Bacchus.BusinessObjects.Common;
@@ -173,11 +172,11 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
             if (docAttachmentItem.IsURL)
             {
                 item.Url = docAttachmentItem.AbsolutePath;
-                item.Type = AttachmentTypeContract.URL;
+                item.Type = AttachmentTypeContract.Url;
             }
             else
             {
-                item.Type = AttachmentTypeContract.LocalAttachment;
+                item.Type = AttachmentTypeContract.File;
                 item.DisplayFileName = docAttachmentItem.DisplayFileName;
                 item.FileSize = docAttachmentItem.FileSize;
                 item.IsIndex = docAttachmentItem.IsIndex;

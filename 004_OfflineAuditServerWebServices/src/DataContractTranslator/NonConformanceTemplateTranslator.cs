@@ -1,15 +1,11 @@
 #region Using Directives
 
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Incidents;
 using OblaVo.Bacchus.BusinessObjects.Occurrences;
 using OblaVo.Bacchus.BusinessObjects.Occurrences.Classification;
 using OfflineAudit.DataContracts.AuditService;
-using OfflineAudit.DataContracts.BusinessObjects;
-using OfflineAudit.Server.WebServices.Logic;
 
 #endregion // Using Directives
 

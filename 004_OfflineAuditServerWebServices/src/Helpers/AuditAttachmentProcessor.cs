@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -8,12 +7,9 @@ using System.Text;
 using System.Xml;
 using OblaVo.Bacchus.BusinessObjects.Audits;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Documents;
 using OfflineAudit.DataContracts.AuditService;
 using OfflineAudit.DataContracts.BusinessObjects;
-using OfflineAudit.Server.WebServices.BusinessObjects;
 using OfflineAudit.Server.WebServices.Mapping;
-using Utilities;
 
 namespace OfflineAudit.Server.WebServices.Helpers
 {
@@ -125,8 +121,8 @@ namespace OfflineAudit.Server.WebServices.Helpers
 		private static AuditContract GetAuditFromXml(string xml)
 		{
 			var serializer = new DataContractSerializer(typeof(AuditContract));
-			System.IO.MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(xml));
-			XmlReader reader = XmlReader.Create(stream);
+			// Read as text: the XML was written to a StringBuilder and so declares utf-16.
+			XmlReader reader = XmlReader.Create(new StringReader(xml));
 
 			object deserializedAudit = serializer.ReadObject(reader);
 			return (AuditContract)deserializedAudit;

@@ -1,9 +1,7 @@
 namespace OfflineAudit.Server.WebServices.Helpers
 {
     using OblaVo.Bacchus.BusinessObjects.Audits;
-    using OblaVo.Bacchus.BusinessObjects.Common;
     using OblaVo.Bacchus.BusinessObjects.Incidents;
-    using OfflineAudit.DataContracts;
     using OfflineAudit.DataContracts.AuditService;
     using OfflineAudit.DataContracts.BusinessObjects;
     using OfflineAudit.Server.WebServices.Mapping;
@@ -165,6 +163,8 @@ namespace OfflineAudit.Server.WebServices.Helpers
                                 mapping.NewChecklistQuestionLevel = newQuestion.Level;
                                 mapping.NewChecklistQuestionSort = newQuestion.SortOrder;
                                 mapping.NewChecklistQuestionId = newQuestion.ID;
+                                mapping.NewChecklistIdIndex = auditBusinessObject.AuditChecklistsCollection.IndexOf(newChecklist);
+                                mapping.NewChecklistQuestionIdIndex = newChecklist.AuditChecklistQuestionsCollection.IndexOf(newQuestion);
                                 mapping.OriginalChecklistQuestionId = questionContract.ID;
 
                                 checklistQuestionMapping.Add(mapping);
@@ -226,7 +226,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 case ChecklistQuestionPredefinedResponseContract.Partial:
                     return OblaVo.Bacchus.BusinessObjects.Audits.QuestionPredefinedResult.Partial;
 
-                case ChecklistQuestionPredefinedResponseContract.Unknown:
+                case ChecklistQuestionPredefinedResponseContract.None:
                     return OblaVo.Bacchus.BusinessObjects.Audits.QuestionPredefinedResult.Unknown;
 
                 default:

@@ -3,7 +3,6 @@ using System.Linq;
 using OblaVo.Bacchus.BusinessObjects.Audits;
 using OblaVo.Bacchus.BusinessObjects.Incidents;
 using OfflineAudit.DataContracts.BusinessObjects;
-using OfflineAudit.Server.WebServices.BusinessObjects;
 
 namespace OfflineAudit.Server.WebServices.Helpers
 {

@@ -1,24 +1,10 @@
 using System;
-using System.Data;
 using System.Linq;
 using OfflineAudit.Server.Contracts.Interfaces;
-using OblaVo;
-using OblaVo.Bacchus.BusinessObjects.Administration;
 using OblaVo.Bacchus.BusinessObjects.Audits;
-using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Assets;
-using OblaVo.Bacchus.BusinessObjects.Customers;
-using OblaVo.Bacchus.BusinessObjects.Documents;
-using OblaVo.Bacchus.BusinessObjects.Hazards;
 using OblaVo.Bacchus.BusinessObjects.Occurrences;
 using OblaVo.Bacchus.BusinessObjects.Occurrences.Templates;
-using OblaVo.Bacchus.BusinessObjects.Organisations;
-using OblaVo.Bacchus.BusinessObjects.People;
-using OblaVo.Bacchus.BusinessObjects.Risk;
-using OblaVo.Bacchus.BusinessObjects.Suppliers;
 using OblaVo.CommonStructures;
-using OblaVo.CommonInterfaces;
-using OblaVo.Bacchus.BusinessObjects.Core;
 
 using Bacchus.BusinessObjects.OccurrencesCommon;
 

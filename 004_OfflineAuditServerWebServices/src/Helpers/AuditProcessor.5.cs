@@ -6,18 +6,10 @@ namespace OfflineAudit.Server.WebServices.Helpers
     using OfflineAudit.DataContracts.AuditService;
     using OfflineAudit.DataContracts.BusinessObjects;
     using AttachmentTypeContract = OfflineAudit.DataContracts.AuditService.AttachmentTypeContract;
-    using ContractBase = OfflineAudit.DataContracts.BusinessObjects.ContractBase;
-    using ContractBaseChild = OfflineAudit.DataContracts.BusinessObjects.ContractBaseChild;
-    using OfflineAudit.DataContracts.CommonLibraryService;
     using AssetRegisterContract = OfflineAudit.DataContracts.AuditService.AssetRegisterContract;
-    using OblaVo.Extensions;
     using OblaVo.Bacchus.BusinessObjects.Audits;
-    using OblaVo.Bacchus.BusinessObjects.Occurrences;
     using OblaVo.Bacchus.BusinessObjects.Occurrences.Classification;
     using OblaVo.Bacchus.BusinessObjects.Incidents;
-    using OblaVo.Bacchus.BusinessObjects.Risk;
-    using OblaVo.Bacchus.BusinessObjects.Risk.Hazard;
-    using OblaVo.Bacchus.BusinessObjects.Risk.Risk;
     using OblaVo.Filters.Conditions;
 
     public partial class AuditProcessor

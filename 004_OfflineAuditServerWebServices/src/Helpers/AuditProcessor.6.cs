@@ -1,15 +1,12 @@
 namespace OfflineAudit.Server.WebServices.Helpers
 {
-	using System;
 	using System.Collections.Generic;
 	using System.Linq;
 
-	using CSLA;
 	using OblaVo.Filters.Conditions;
 	using OblaVo.Bacchus.BusinessObjects.Audits;
 	using OblaVo.Bacchus.BusinessObjects.Common;
 	using OblaVo.Bacchus.BusinessObjects.Incidents;
-	using OfflineAudit.DataContracts.AuditService;
 	using OfflineAudit.DataContracts.BusinessObjects;
 
 	using IncidentResolution = OblaVo.Bacchus.BusinessObjects.Incidents.Resolution;

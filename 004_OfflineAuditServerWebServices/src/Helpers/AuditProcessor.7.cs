@@ -1,12 +1,10 @@
 namespace OfflineAudit.Server.WebServices.Helpers
 {
-    using System;
 	using System.Collections.Generic;
 	using System.Linq;
 	using OblaVo.Bacchus.BusinessObjects.Audits;
 	using OblaVo.Bacchus.BusinessObjects.Common;
 	using OblaVo.Bacchus.BusinessObjects.Suppliers;
-	using OfflineAudit.DataContracts.AuditService;
 	using OfflineAudit.DataContracts.BusinessObjects;
 
 	public partial class AuditProcessor

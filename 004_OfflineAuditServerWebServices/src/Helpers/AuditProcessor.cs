@@ -1,9 +1,5 @@
 using OblaVo.Bacchus.BusinessObjects.Audits;
 using OblaVo.Bacchus.BusinessObjects.Common;
-using OblaVo.Bacchus.BusinessObjects.Occurrences;
-using OblaVo.Bacchus.BusinessObjects.Occurrences.Templates;
-using OblaVo.Bacchus.Security.Common;
-using OfflineAudit.DataContracts;
 using OfflineAudit.DataContracts.AuditService;
 using OfflineAudit.DataContracts.BusinessObjects;
 using OfflineAudit.Server.Resources;
@@ -104,7 +100,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
       // the uploader's own checkout counts, so a checkout held by another user is reported as not
       // checked out.
       var auditCheckout = audit.AuditCheckoutsCollection.Cast<AuditCheckout>()
-        .SingleOrDefault(c => c.CheckoutKey == auditContract.AuditCheckoutKey && c.SecurityID == mSession.Identity.UserID);
+        .SingleOrDefault(c => c.CheckoutKey == auditContract.CheckoutIdentifier && c.SecurityID == mSession.UserID);
 
       // Check-in happens on the business object even when earlier checks have already failed;
       // nothing here saves it, because ProcessAudit only continues when no rules are broken.

@@ -14,6 +14,8 @@ namespace OfflineAudit.Server.WebServices.Mapping
         /// </summary>
         private int newChecklistQuestionId;
         private int originalChecklistQuestionId;
+        private int newChecklistIdIndex;
+        private int newChecklistQuestionIdIndex;
 
         public string NewChecklistTitle
         {
@@ -43,6 +45,22 @@ namespace OfflineAudit.Server.WebServices.Mapping
         {
             get { return originalChecklistQuestionId; }
             set { originalChecklistQuestionId = value; }
+        }
+
+        /// <summary>
+        /// Position of the new checklist in the audit's checklists, and of the new question in
+        /// that checklist; they find the question again after Save.
+        /// </summary>
+        public int NewChecklistIdIndex
+        {
+            get { return newChecklistIdIndex; }
+            set { newChecklistIdIndex = value; }
+        }
+
+        public int NewChecklistQuestionIdIndex
+        {
+            get { return newChecklistQuestionIdIndex; }
+            set { newChecklistQuestionIdIndex = value; }
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using OfflineAudit.Contracts.ServiceContracts;
 using OfflineAudit.DataContracts.AttachmentService;
 using OfflineAudit.DataContracts.AuditService;
-using OfflineAudit.DataContracts.BusinessObjects;
 using OfflineAudit.Server.WebServices.Adapters;
 using OfflineAudit.Server.WebServices.Exceptions;
 using OfflineAudit.Server.WebServices.Helpers;
@@ -107,9 +106,8 @@ namespace OfflineAudit.Server.WebServices.Services
                     UploadAuditResultContract processResult = auditProcessor.ProcessAudit(audit, true, questionsMapping);
                     response.Successful = processResult.Successful;
 
-                    // This check comes after ProcessAudit, so a missing audit still goes through
-                    // processing and its broken rules are returned.
-                    if (audit == null)
+                    // Processing that breaks rules leaves no audit to fill; its rules are returned.
+                    if (!processResult.Successful)
                     {
                         response.BrokenRules = auditProcessor.BrokenRules;
                         return response;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
-using System.ServiceModel.Activation;
 using OblaVo.Bacchus.BusinessObjects.Audits;
 using OblaVo.Bacchus.BusinessObjects.Common;
 using OblaVo.Bacchus.BusinessObjects.Incidents;
@@ -18,7 +17,6 @@ using OfflineAudit.Server.WebServices.Helpers;
 using OfflineAudit.Server.Resources;
 using System.Threading;
 using System.Data.SqlClient;
-using System.Data;
 
 namespace OfflineAudit.Server.WebServices.Services
 {

@@ -43,6 +43,10 @@ namespace BackEnd.Tests {
         }
 
         private static void Run(bool remote, CrossAppDomainDelegate body, params string[] keysAndValues) {
+            Run(AppDomain.CurrentDomain.BaseDirectory, remote, body, keysAndValues);
+        }
+
+        private static void Run(string applicationBase, bool remote, CrossAppDomainDelegate body, params string[] keysAndValues) {
             string endPoint = remote ? "127.0.0.1:" + ServerPort.Value : "127.0.0.1:1";
             string[] pairs = new[] { "UseMessageService", remote.ToString(), "UseDispatchAsService", remote.ToString(),
                 "MessageServiceEndPoint", endPoint, "MessageDispatchServiceEndPoint", endPoint,
@@ -55,7 +59,7 @@ namespace BackEnd.Tests {
             File.WriteAllText(config, "<configuration><appSettings>" + string.Concat(settings.Where(s => s.Value != null)
                 .Select(s => string.Format("<add key=\"{0}\" value=\"{1}\" />", s.Key, s.Value))) + "</appSettings></configuration>");
             AppDomain domain = AppDomain.CreateDomain("Messaging", null,
-                new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+                new AppDomainSetup { ApplicationBase = applicationBase, ConfigurationFile = config });
             try {
                 domain.DoCallBack(new Body { Test = body }.Run);
             } finally {
@@ -116,6 +120,34 @@ namespace BackEnd.Tests {
                 MessageTriggerClient.Instance().ProcessUnitOfWork(null, new ConnectionInfo(), "ignored");
                 Assert.False(MessageTriggerClient.Instance().Enabled);
             }, "MessageDispatchEnabled", "false", "MessageTriggersEnabled", "false");
+        }
+
+        [Fact]
+        public void ServerAssembliesThatCannotBeLoadedTurnTheClientsOff() {
+            string bin = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(bin);
+            foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory).Where(f => !Path.GetFileName(f).StartsWith("Bacchus"))) {
+                File.Copy(file, Path.Combine(bin, Path.GetFileName(file)));
+            }
+            try {
+                Run(bin, false, () => {
+                    Assert.Null(MessageDispatchClient.Instance().NewMessage());
+                    Assert.False(MessageTriggerClient.Instance().Enabled);
+                    MessageAdminClient.Instance().RefreshMessageSettings(new ConnectionInfo { Name = "Ignored" });
+                });
+            } finally {
+                Directory.Delete(bin, true);
+            }
+        }
+
+        [Fact]
+        public void DisposeInstanceMakesInstanceBuildANewClient() {
+            Run(false, () => {
+                MessageDispatchClient first = MessageDispatchClient.Instance();
+                MessageDispatchClient.DisposeInstance();
+                Assert.NotSame(first, MessageDispatchClient.Instance());
+                Assert.NotNull(MessageDispatchClient.Instance().NewMessage());
+            });
         }
 
         [Fact]

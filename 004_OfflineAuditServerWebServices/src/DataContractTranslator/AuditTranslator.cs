@@ -1101,7 +1101,7 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
         }
 
         /// <summary>
-        /// Same rules as GetHazardRegisterID: cache hits require ObjectType HazardRegister, and an
+        /// Same rules as GetHazardRegisterID: cache hits require ObjectType AssetRegister, and an
         /// offline API or a failure gives null without caching.
         /// </summary>
         private int? GetAssetRegisterID(int assetID)
@@ -1111,7 +1111,7 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
                 return null;
             }
 
-            var assetRegisterContract = AssetRegisterReferences.FirstOrDefault(r => r.ID == assetID && r.ObjectType == RiskRegisterObjectTypeContract.HazardRegister);
+            var assetRegisterContract = AssetRegisterReferences.FirstOrDefault(r => r.ID == assetID && r.ObjectType == RiskRegisterObjectTypeContract.AssetRegister);
             if (assetRegisterContract != null) return assetRegisterContract.ID;
 
             int? riskRegisterAssetID = null;

@@ -476,7 +476,7 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
             {
                 ID = register.AssetRegisterId,
                 Name = register.Name,
-                ObjectType = RiskRegisterObjectTypeContract.HazardRegister
+                ObjectType = RiskRegisterObjectTypeContract.AssetRegister
 
             };
 

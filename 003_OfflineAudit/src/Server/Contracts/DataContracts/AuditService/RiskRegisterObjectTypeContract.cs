@@ -9,6 +9,9 @@ namespace OfflineAudit.DataContracts.AuditService
         HazardRegister,
 
         [EnumMember]
-        Incident
+        Incident,
+
+        [EnumMember]
+        AssetRegister
     }
 }

@@ -34,9 +34,12 @@ namespace OblaVo.CSLAUtils.TypeFactory
 		{
 			// The first registration of a name wins; a later one with the same name is silently
 			// ignored.
-			if (!mObjectDefinitions.Contains(name))
+			lock (mObjectDefinitions)
 			{
-				mObjectDefinitions.Add(name, type);
+				if (!mObjectDefinitions.Contains(name))
+				{
+					mObjectDefinitions.Add(name, type);
+				}
 			}
 		}
 

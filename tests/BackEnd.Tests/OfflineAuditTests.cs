@@ -198,6 +198,9 @@ namespace BackEnd.Tests {
             Assert.Equal(new[] { 2 }, audit.HistoricalAudits.Select(h => h.ID));
             Assert.Empty(service.GetAudit(Alice, new AuditRequestContract { AuditID = 1 }).Audit.HistoricalAudits);
             Assert.Null(service.GetAudit(Bob, new AuditRequestContract { AuditID = 1 }).Audit);
+            Assert.Empty(Rows("SELECT CheckoutKey FROM AuditCheckout WHERE SecurityID = 2"));
+            // A question with no area of its own and one linked area sends that area.
+            Assert.Equal(3, CheckOut(2).CheckLists.SelectMany(c => c.Questions).Single(q => q.ID == 5).AreaOfStandardID);
         }
 
         [Fact]
@@ -232,6 +235,7 @@ namespace BackEnd.Tests {
             AuditChecklistQuestionContract no = questions.Single(q => q.ID == 2);
             no.PredefinedResult = ChecklistQuestionPredefinedResponseContract.No;
             no.ResponseText = "Two gauges have no record";
+            no.Number = null;
             questions.Single(q => q.ID == 3).ResponseText = "All labelled";
             Raise(audit, 2);
             audit.ObservationFindings = Add(audit.ObservationFindings, new AuditObservationFindingContract { ID = -1, Details = "Labels fade in sunlight", RaisedByPersonID = 1, RaisedDate = DateTime.Today, RaisedFromQuestionID = 3 });
@@ -239,6 +243,8 @@ namespace BackEnd.Tests {
             audit.PersonReferences = Add(audit.PersonReferences, new PersonContract { ID = -7, FirstName = "Erin", LastName = "Evans", JobTitle = "Technician" });
             audit.Auditees = Add(audit.Auditees, new AuditeeContract { PersonID = -7, Note = "Stores" });
             audit.Notes = Add(audit.Notes, new AuditNoteContract { ID = -1, Subject = "Closing meeting", Note = "Findings agreed" });
+            AuditAttachmentContract schedule = audit.Attachments.Single(a => a.ID == 1);
+            schedule.Items = Add(schedule.Items, new AuditAttachmentItemContract { ID = -2, Type = AttachmentTypeContract.Url, Url = "http://127.0.0.1/schedule" });
             audit.Attachments = Add(audit.Attachments, new AuditAttachmentContract { ID = -1, Name = "Procedure link", ChecklistQuestionID = -1,
                 Items = new[] { new AuditAttachmentItemContract { ID = -1, Type = AttachmentTypeContract.Url, Url = "http://127.0.0.1/procedure" } } });
 
@@ -248,13 +254,16 @@ namespace BackEnd.Tests {
             Assert.True(result.Successful);
             Assert.Null(result.UploadTicket);
             string number = Assert.Single(result.NCsCreated);
-            Assert.Single(Rows("SELECT ID FROM Incident WHERE Number = @p0 AND AuditID = 1 AND SeverityID = 2", number));
-            Assert.NotEmpty(Rows("SELECT q.ID FROM AuditChecklistQuestion q JOIN AuditChecklist c ON c.ID = q.AuditChecklistID WHERE c.AuditID = 1 AND q.Response = 'Two gauges have no record' AND q.PredefinedResult = 2"));
+            // The uploaded copy keeps the original question's AllowEdit setting, and the NC is raised from that copy.
+            string copy = Assert.Single(Rows("SELECT q.ID FROM AuditChecklistQuestion q JOIN AuditChecklist c ON c.ID = q.AuditChecklistID " +
+                "WHERE c.AuditID = 1 AND q.Response = 'Two gauges have no record' AND q.PredefinedResult = 2 AND q.AllowEditNoResponseText = 1"));
+            Assert.Single(Rows("SELECT ID FROM Incident WHERE Number = @p0 AND AuditID = 1 AND SeverityID = 2 AND RaisedFromQuestionID = @p1", number, copy));
             Assert.Single(Rows("SELECT ID FROM AuditObservation WHERE AuditID = 1 AND Details = 'Labels fade in sunlight'"));
             Assert.Single(Rows("SELECT ID FROM OccurrenceIncident WHERE AuditID = 1 AND SelectedCellID = 4 AND Number = @p0", Assert.Single(result.OccurrenceIncidentsCreated)));
             Assert.Single(Rows("SELECT a.Note FROM Auditee a JOIN Person p ON p.ID = a.PersonID WHERE a.AuditID = 1 AND p.LastName = 'Evans'"));
             Assert.Single(Rows("SELECT ID FROM AuditNote WHERE AuditID = 1 AND NoteText = 'Findings agreed' AND CreatedByPersonID = 1"));
             Assert.Single(Rows("SELECT i.ID FROM AuditAttachmentItem i JOIN AuditAttachment a ON a.ID = i.AuditAttachmentID WHERE a.AuditID = 1 AND i.AbsolutePath = 'http://127.0.0.1/procedure'"));
+            Assert.Single(Rows("SELECT ID FROM AuditAttachmentItem WHERE AuditAttachmentID = 1 AND AbsolutePath = 'http://127.0.0.1/schedule'"));
             Assert.Empty(Rows("SELECT ID FROM AuditCheckout WHERE CheckoutKey = @p0", audit.CheckoutIdentifier));
         }
 
@@ -295,6 +304,7 @@ namespace BackEnd.Tests {
                 AttachmentUploadResponseContract upload = new AttachmentService().PutAttachmentItemChunk(token, new AttachmentUploadRequestContract {
                     UploadTicket = result.UploadTicket.Value, AttachmentID = -1, AttachmentItemID = -1, ChunkSize = 10, ChunkData = Data(10, 3) });
                 Assert.False(upload.Completed);
+                Assert.False(upload.Successful);
                 rules = upload.BrokenRules;
             } else {
                 Assert.False(result.Successful);
@@ -322,6 +332,23 @@ namespace BackEnd.Tests {
             Assert.Equal(bytes.AttachmentFileSize, bytes.ChunkData.Length);
             Assert.StartsWith(start, System.Text.Encoding.ASCII.GetString(bytes.ChunkData));
             Assert.Equal(Convert.ToBase64String(bytes.ChunkData), text.ChunkData);
+        }
+
+        [Fact]
+        public void GetAttachmentItem_DeletesTheTaggedTempFileAfterItsLastChunk() {
+            // Tagging lengthens the file from one 1 KB chunk to two.
+            byte[] data = System.Text.Encoding.ASCII.GetBytes("{{Title}}" + new string('x', 1013));
+            Rows("INSERT INTO RevisionAttachmentItem (ID, RevisionID, DisplayFileName, FileData, FileSize, Extension) VALUES (9, 1, 'QM-002.doc', @p0, @p1, '.doc')", data, data.Length);
+            string temp = Path.Combine(Path.GetTempPath(), "DB_QPulse_USERID_1_9.doc");
+            File.Delete(temp);
+            Func<long, AttachmentResponseContract> get = index => new AttachmentService().GetAttachmentItem(Alice,
+                new AttachmentRequestContract { AttachmentType = AttachmentItemTypeContract.RevisionAttachment, AttachmentFileID = 9, ChunkIndex = index, ChunkSize = 1024 });
+            AttachmentResponseContract first = get(0);
+            Assert.Equal(1027, first.AttachmentFileSize);
+            Assert.StartsWith("Quality Manual", System.Text.Encoding.ASCII.GetString(first.ChunkData));
+            Assert.True(File.Exists(temp));
+            Assert.Equal(3, get(1).ChunkData.Length);
+            Assert.False(File.Exists(temp));
         }
 
         [Fact]
@@ -392,8 +419,8 @@ namespace BackEnd.Tests {
         [InlineData("GetDocumentList", "ID,Title,Number,Revision,Type", "SELECT ID, Title, Number, RevisionReference, DocumentTypeDescription FROM DocumentView")]
         [InlineData("GetPersonList", "ID,FirstName,LastName,CustomerID,SupplierName", "SELECT p.ID, FirstName, LastName, CustomerID, IFNULL(s.Name, '') FROM Person p LEFT JOIN Supplier s ON s.ID = p.SupplierID")]
         [InlineData("GetRiskList", "ID,Name", "SELECT Id, Title FROM Risk")]
-        [InlineData("GetHazardRegisterList", "ID,Name", "SELECT HazardRegisterId, Name FROM HazardRegister")]
-        [InlineData("GetAssetRegisterList", "ID,Name", "SELECT AssetRegisterId, Name FROM AssetRegister")]
+        [InlineData("GetHazardRegisterList", "ID,Name,ObjectType", "SELECT HazardRegisterId, Name, 'HazardRegister' FROM HazardRegister")]
+        [InlineData("GetAssetRegisterList", "ID,Name,ObjectType", "SELECT AssetRegisterId, Name, 'AssetRegister' FROM AssetRegister")]
         [InlineData("GetOccurrenceReportTypes", "ID,Name", "SELECT ID, Name FROM ReportType WHERE IsVisible = 1")]
         public void ManagedLists_ReturnTheHostItems(string operation, string properties, string sql) {
             if (!sql.StartsWith("SELECT"))

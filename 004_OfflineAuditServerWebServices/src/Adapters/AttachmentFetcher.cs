@@ -63,7 +63,6 @@ namespace OfflineAudit.Server.WebServices.Adapters
             var identity = (BacchusIdentity)Thread.CurrentPrincipal.Identity;
             var idPart = string.Format("DB_{0}_USERID_{1}_{2}{3}", identity.ConnectionName, identity.UserID, attachmentId, extension);
             var attachmentFileName = Path.Combine(Path.GetTempPath(), idPart);
-            var fileSize = int.Parse(dbRead["FileSize"].ToString());
             AttachmentData dataContractAttachmentData;
             if (!File.Exists(attachmentFileName))
             {
@@ -103,7 +102,8 @@ namespace OfflineAudit.Server.WebServices.Adapters
             {
                 dataContractAttachmentData = GetChunk(attachmentFileName, offset, chunksize);
             }
-            int maxoffset = ((fileSize + chunksize - 1) / chunksize) - 1;
+            // The last chunk is counted from the file served, whose tags may have changed its length.
+            long maxoffset = ((dataContractAttachmentData.FileSize + chunksize - 1) / chunksize) - 1;
             if (offset == maxoffset)
                 System.IO.File.Delete(attachmentFileName);
             return dataContractAttachmentData;

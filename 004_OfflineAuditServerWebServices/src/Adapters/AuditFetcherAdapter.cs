@@ -23,8 +23,8 @@ namespace OfflineAudit.Server.WebServices.Adapters
 
         public Audit GetAudit(int auditID)
         {
-            var audit = Audit.CheckoutAudit(auditID, IdentityHelper.UserID);
-            return CheckPermissions(audit) ? audit : null;
+            var audit = Audit.GetAudit(auditID);
+            return CheckPermissions(audit) ? Audit.CheckoutAudit(auditID, IdentityHelper.UserID) : null;
         }
 
         private static bool CheckPermissions(ISecurable audit)

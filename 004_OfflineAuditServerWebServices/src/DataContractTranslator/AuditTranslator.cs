@@ -446,7 +446,7 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
                     var areasOfStandards = question.AreaOfStandardsCollection.OfType<AuditChecklistQuestionAreaOfStandard>();
                     // When exactly one area is linked and the single-value ID holds a negative
                     // value, that one area's ID is used in its place.
-                    if (areasOfStandards.Count() == 1 && auditChecklistQuestionContract.AreaOfStandardID < 0)
+                    if (areasOfStandards.Count() == 1 && question.AreaOfStandardID < 0)
                         auditChecklistQuestionContract.AreaOfStandardID = areasOfStandards.First().ID;
                     var areaOfStandardContracts = new List<AuditChecklistQuestionAreaOfStandardContract>();
                     foreach (var questionAreaOfStandard in areasOfStandards)

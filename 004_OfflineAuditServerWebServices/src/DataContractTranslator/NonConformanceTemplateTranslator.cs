@@ -73,9 +73,9 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
         {
             // Get a source IDs
             IEnumerable<IncidentTemplateAssignedSource> associatedSources = template.IncidentTemplateAssignedSourcesCollection.Cast<IncidentTemplateAssignedSource>();
-            // These are the IDs of the assignment records, and an empty collection gives an empty
-            // list rather than null.
-            List<int> sourceIDs = associatedSources.Select(source => source.ID).ToList();
+            // These are the IDs of the assigned source types, and an empty collection gives an
+            // empty list rather than null.
+            List<int> sourceIDs = associatedSources.Select(source => source.IncidentSourceTypeID).ToList();
             contract.AssociatedSourceValues = sourceIDs;
             return contract;
         } // private static NonConformanceFindingTemplateContract AssignSourceValues(NonConformanceFindingTemplateContract contract, IncidentTemplate template)

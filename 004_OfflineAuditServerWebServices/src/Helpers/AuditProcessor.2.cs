@@ -33,11 +33,10 @@ namespace OfflineAudit.Server.WebServices.Helpers
                     {
                         AuditChecklistQuestion newQuestion = (AuditChecklistQuestion)newChecklist.AuditChecklistQuestionsCollection.AddNewQuestion();
 
-                        // These two entries must be recorded before
-                        // AssignOriginalAllowEditResponseTextSetting runs below, because it looks
-                        // up the title and number by this question ID.
+                        // Findings raised from this question find its new copy by these two
+                        // entries (GetNewQuestionForNC); the number is recorded as it is stored below.
                         mChecklistTitle.Add(questionContract.ID, newChecklist.Title);
-                        mOldQuestionNumbers.Add(questionContract.ID, questionContract.Number);
+                        mOldQuestionNumbers.Add(questionContract.ID, questionContract.Number ?? string.Empty);
 
                         // add the original question Id to the mappings for before and after the upload
                         this.mQuestionIDs.Add(questionContract.ID, newQuestion.ID);
@@ -58,16 +57,16 @@ namespace OfflineAudit.Server.WebServices.Helpers
                             {
                                 foreach (AuditChecklistQuestionAreaOfStandardContract aos in questionContract.AreaOfStandards)
                                 {
+                                    int id = GetLookupItemIDFromReference(aos.AreaOfStandardID, auditContract.AreaOfStandardReferences);
+
                                     // SingleOrDefault throws if the question already holds more
                                     // than one area with this ID. A match means the area is
                                     // already present and nothing is added.
-                                    var questionArea = newQuestion.AreaOfStandardsCollection.Cast<QuestionAreaOfStandard>().SingleOrDefault(ar => ar.AreaOfStandardID == aos.AreaOfStandardID);
+                                    var questionArea = newQuestion.AreaOfStandardsCollection.Cast<QuestionAreaOfStandard>().SingleOrDefault(ar => ar.AreaOfStandardID == id);
 
                                     // if not there, add it
                                     if (questionArea == null)
                                     {
-                                        int id = GetLookupItemIDFromReference(aos.AreaOfStandardID, auditContract.AreaOfStandardReferences);
-
                                         // References that resolve to 0 or less are treated as
                                         // unknown and skipped rather than added.
                                         if (id > 0)
@@ -194,16 +193,16 @@ namespace OfflineAudit.Server.WebServices.Helpers
         }
 
         /// <summary>
-        /// Copies the three AllowEdit flags from an existing question in the audit, found by the
-        /// stored checklist title and old question number for this ID. Each First call throws
-        /// InvalidOperationException when nothing matches, so the title and number must already be
-        /// recorded and a matching checklist and question must exist.
+        /// Copies the three AllowEdit flags from the existing question in the audit that the
+        /// uploaded question was exported from (the uploaded ID is that question's ID). A question
+        /// with no such original, as in a checklist added offline, keeps the defaults.
         /// </summary>
         private void AssignOriginalAllowEditResponseTextSetting(AuditChecklistQuestion newQuestion, Audit auditBusinessObject, int currentChecklistQuestionId)
         {
             // get the question level Allow Edit settings from the existing database
-            AuditChecklist checklist = auditBusinessObject.AuditChecklistsCollection.Cast<AuditChecklist>().First(cl => cl.Title == mChecklistTitle.First(checklistTitle => checklistTitle.Key == currentChecklistQuestionId).Value);
-            AuditChecklistQuestion question = checklist.AuditChecklistQuestionsCollection.Cast<AuditChecklistQuestion>().First(cq => cq.Number == mOldQuestionNumbers.First(questionNo => questionNo.Key == currentChecklistQuestionId).Value);
+            AuditChecklistQuestion question = auditBusinessObject.AuditChecklistsCollection.Cast<AuditChecklist>().SelectMany(cl => cl.AuditChecklistQuestionsCollection.Cast<AuditChecklistQuestion>()).FirstOrDefault(cq => cq.ID == currentChecklistQuestionId);
+            if (question == null)
+                return;
             newQuestion.AllowEditYesResponseText = question.AllowEditYesResponseText;
             newQuestion.AllowEditPartialResponseText = question.AllowEditPartialResponseText;
             newQuestion.AllowEditNoResponseText = question.AllowEditNoResponseText;

@@ -71,7 +71,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             {
                 // Offline clients send bare "\n" line breaks; they are normalised to the server's
                 // Environment.NewLine.
-                newIncident.Details = incidentFinding.Details.Replace("\n", Environment.NewLine);
+                newIncident.Details = incidentFinding.Details.Replace("\r\n", "\n").Replace("\n", Environment.NewLine);
             }
 
             // Each lookup-type field uses null or -1 to mean "not set". Values are client-side

@@ -159,7 +159,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 
             var checklist = audit.AuditChecklistsCollection.Cast<AuditChecklist>().SingleOrDefault(cl => cl.Title == checklistTitle);
             
-            var question = checklist.AuditChecklistQuestionsCollection.Cast<AuditChecklistQuestion>().SingleOrDefault(q => q.Number == oldQuestionNumber);
+            var question = checklist?.AuditChecklistQuestionsCollection.Cast<AuditChecklistQuestion>().SingleOrDefault(q => q.Number == oldQuestionNumber);
 
             return question;
         }
@@ -170,7 +170,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
         {
             var question = GetNewQuestionForNC(oldQuestionID, audit);
 
-            return question.ID;
+            return question?.ID;
         }
         /// <summary>
         /// Maps an offline question ID through mQuestionIDs.
@@ -208,7 +208,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
                     // Bare "\n" line breaks are converted to Environment.NewLine. Null details
                     // become an empty string.
                     observation.Details = observationFinding.Details != null
-                                              ? observationFinding.Details.Replace("\n", Environment.NewLine)
+                                              ? observationFinding.Details.Replace("\r\n", "\n").Replace("\n", Environment.NewLine)
                                               : String.Empty;
 
                     // The offline question ID is mapped to the ID in this audit, not stored as

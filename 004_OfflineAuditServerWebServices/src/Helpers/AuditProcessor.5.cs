@@ -162,6 +162,11 @@ namespace OfflineAudit.Server.WebServices.Helpers
                     auditAttachment.StorageType = OblaVo.Bacchus.BusinessObjects.Common.FileStorageType.Database;
                     auditAttachment.ChecklistQuestionID = attachment.ChecklistQuestionID;
                 }
+                // An existing attachment takes the new URL items added to it offline.
+                else if (attachment.ID > 0)
+                {
+                    auditAttachment = (AuditAttachment)auditBusinessObject.AuditAttachmentsCollection.ItemByID(attachment.ID);
+                }
 
                 if (auditAttachment != null)
                 {

@@ -50,7 +50,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 			newItem.Name = contract.Name ?? string.Empty;
 			// A null parent becomes -1, the value the saved record carries for a top-level item.
 			newItem.ParentID = parentID ?? -1;
-			newItem.Save();
+			newItem = (IncidentSourceType)newItem.Save();
 			// The check treats a negative ID, a still-new object or an invalid object after Save
 			// as a failed create.
 			if (newItem.ID < 0 || newItem.IsNew || !newItem.IsValid)
@@ -84,7 +84,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 		{
 			var newItem = Severity.NewSeverity();
 			newItem.Name = contract.Name ?? string.Empty;
-			newItem.Save();
+			newItem = (Severity)newItem.Save();
 			if (newItem.ID < 0 || newItem.IsNew || !newItem.IsValid)
 				ThrowItemNotFound("Severity", newItem.Name);
 			return newItem.ID;
@@ -139,7 +139,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 			// name as it stood.
 			newItem.Name = contract.Name ?? string.Empty;
 			newItem.ParentID = parentID ?? -1;
-			newItem.Save();
+			newItem = (RootCause)newItem.Save();
 			if (newItem.ID < 0 || newItem.IsNew || !newItem.IsValid)
 				ThrowItemNotFound("RootCause", newItem.Name);
 			return newItem.ID;
@@ -182,7 +182,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 			var newItem = IncidentResolution.NewResolution();
 			newItem.Name = contract.Name ?? string.Empty;
 			newItem.ParentID = parentID ?? -1;
-			newItem.Save();
+			newItem = (IncidentResolution)newItem.Save();
 			if (newItem.ID < 0 || newItem.IsNew || !newItem.IsValid)
 				ThrowItemNotFound("Resolution", newItem.Name);
 			return newItem.ID;
@@ -225,7 +225,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 			var newItem = FaultCategory.NewFaultCategory();
 			newItem.Name = contract.Name ?? string.Empty;
 			newItem.ParentID = parentID ?? -1;
-			newItem.Save();
+			newItem = (FaultCategory)newItem.Save();
 			if (newItem.ID < 0 || newItem.IsNew || !newItem.IsValid)
 				ThrowItemNotFound("FaultFategory", newItem.Name);
 			return newItem.ID;
@@ -266,7 +266,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 			var newItem = OtherSubject.NewOtherSubject();
 			newItem.Name = contract.Name ?? string.Empty;
 			newItem.ParentID = parentID ?? -1;
-			newItem.Save();
+			newItem = (OtherSubject)newItem.Save();
 			if (newItem.ID < 0 || newItem.IsNew || !newItem.IsValid)
 				ThrowItemNotFound("OtherSubject", newItem.Name);
 			return newItem.ID;
@@ -313,7 +313,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 			var newItem = ProductService.NewProductService();
 			newItem.Name = contract.Name ?? string.Empty;
 			newItem.ParentID = parentID ?? -1;
-			newItem.Save();
+			newItem = (ProductService)newItem.Save();
 			if (newItem.ID < 0 || newItem.IsNew || !newItem.IsValid)
 				ThrowItemNotFound("Product / Service", newItem.Name);
 			return newItem.ID;

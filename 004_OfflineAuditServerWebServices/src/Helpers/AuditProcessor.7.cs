@@ -77,7 +77,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             item.Name = contract.Name ?? string.Empty;
             // A root item is saved with ParentID -1.
             item.ParentID = parentId == null ? -1 : parentId.Value;
-            item.Save();
+            item = (Department)item.Save();
 
             // A save that leaves the item new, invalid or without a non-negative ID is reported as
             // item not found.
@@ -139,7 +139,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             var item = Process.NewProcess();
             item.Name = contract.Name ?? string.Empty;
             item.ParentID = parentId == null ? -1 : parentId.Value;
-            item.Save();
+            item = (Process)item.Save();
 
             if (item.ID < 0 || item.IsNew || !item.IsValid)
                 ThrowItemNotFound("Process", item.Name);
@@ -197,7 +197,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             var item = AreaOfStandard.NewAreaOfStandard();
             item.Name = contract.Name ?? string.Empty;
             item.ParentID = parentId == null ? -1 : parentId.Value;
-            item.Save();
+            item = (AreaOfStandard)item.Save();
 
             if (item.ID < 0 || item.IsNew || !item.IsValid)
                 ThrowItemNotFound("AreaOfStandard", item.Name);
@@ -279,7 +279,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             var item = Supplier.NewSupplier();
             item.Name = contract.Name ?? string.Empty;
             item.ParentID = parentId == null ? -1 : parentId.Value;
-            item.Save();
+            item = (Supplier)item.Save();
 
             if (item.ID < 0 || item.IsNew || !item.IsValid)
                 ThrowItemNotFound("Supplier", item.Name);
@@ -337,7 +337,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             var item = AuditUserDefinedField1.NewAuditUserDefinedField1();
             item.Name = contract.Name ?? string.Empty;
             item.ParentID = parentId == null ? -1 : parentId.Value;
-            item.Save();
+            item = (AuditUserDefinedField1)item.Save();
 
             if (item.ID < 0 || item.IsNew || !item.IsValid)
                 ThrowItemNotFound("AuditUserDefinedField1", item.Name);
@@ -395,7 +395,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             var item = AuditUserDefinedField2.NewAuditUserDefinedField2();
             item.Name = contract.Name ?? string.Empty;
             item.ParentID = parentId == null ? -1 : parentId.Value;
-            item.Save();
+            item = (AuditUserDefinedField2)item.Save();
 
             if (item.ID < 0 || item.IsNew || !item.IsValid)
                 ThrowItemNotFound("AuditUserDefinedField2", item.Name);

@@ -78,7 +78,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             // A root item is saved with ParentID -1.
             newUser.ParentID = parentID ?? -1;
 
-            newUser.Save();
+            newUser = (Customer)newUser.Save();
 
             // Save is treated as failed if the object is still new, invalid or has a negative id.
             if (newUser.ID < 0 || newUser.IsNew || !newUser.IsValid)
@@ -146,7 +146,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             newUser.Name = contract.Name ?? string.Empty;
             newUser.ParentID = parentID ?? -1;
 
-            newUser.Save();
+            newUser = (SecondaryResponse)newUser.Save();
 
             // These are the same failed-save checks as for customers.
             if (newUser.ID < 0 || newUser.IsNew || !newUser.IsValid)

@@ -268,9 +268,9 @@ namespace OfflineAudit.Server.WebServices.Helpers
         // Have not encountered this person before.
         if (auditors.SingleOrDefault(p => p.PersonID == personID) == null)
         {
-          // The lead flag is set only if the resolved ID equals the contract's lead auditor ID,
-          // which is still the client-side person ID.
-          var newAuditor = auditBusinessObject.AuditorsCollection.AddNewAuditor(personID, personID == auditContract.LeadAuditorPersonID);
+          // The lead flag is set when this auditor is the contract's lead auditor; both are
+          // client-side person IDs.
+          var newAuditor = auditBusinessObject.AuditorsCollection.AddNewAuditor(personID, theAuditor.PersonID == auditContract.LeadAuditorPersonID);
           newAuditor.Note = c.Note ?? string.Empty;
         }
       }
@@ -286,11 +286,11 @@ namespace OfflineAudit.Server.WebServices.Helpers
         var leadAuditorID = GetLookupItemID(leadAuditorPersonContract, auditContract.CustomerReferences, auditContract.SupplierReferences);
         var incomingAuditors = auditBusinessObject.AuditorsCollection.Cast<Auditor>();
 
-        // This matches the resolved person id against Auditor.ID, while the loop above matches on
-        // PersonID; if none matches, a second lead auditor entry is added.
-        if (incomingAuditors.Select(p => p.ID).Contains((int)leadAuditorID)) // The lead auditor is already in the list.
+        // Like the loop above, this matches the resolved person id on PersonID; if none matches,
+        // the lead auditor is added.
+        if (incomingAuditors.Select(p => p.PersonID).Contains((int)leadAuditorID)) // The lead auditor is already in the list.
         {
-          incomingAuditors.Single(p => p.ID == leadAuditorID).IsLeadAuditor = true;  // Set the flag.
+          incomingAuditors.Single(p => p.PersonID == leadAuditorID).IsLeadAuditor = true;  // Set the flag.
           return auditBusinessObject;
         }
 

@@ -94,7 +94,7 @@ INSERT INTO AuditChecklistQuestion (ID, AuditChecklistID, QuestionText, Number, 
 	 1, 'Yes, quarantined', 'No, still in use', 'Quarantined but not labelled', 1, 1, 1, 2, 1, 1, 2, 1);
 INSERT INTO AuditChecklistQuestion (ID, AuditChecklistID, QuestionText, Number, Score, ActualScore, SortOrder, Level, Response) VALUES
 	(5, 3, 'Are calibration records kept for every instrument?', '1.1', 5, 4, 1, 1, 'Two records were late.');
-INSERT INTO AuditChecklistQuestionAreaOfStandard (AuditChecklistQuestionID, AreaOfStandardID) VALUES (2, 3), (3, 3), (3, 4), (4, 4);
+INSERT INTO AuditChecklistQuestionAreaOfStandard (AuditChecklistQuestionID, AreaOfStandardID) VALUES (2, 3), (3, 3), (3, 4), (4, 4), (5, 3);
 INSERT INTO AuditChecklistQuestionAuditorAction (ID, AuditChecklistQuestionID, Reference, Action, IsChecked) VALUES
 	(1, 3, 'A1', 'Check the labels of five instruments', 0);
 INSERT INTO AuditChecklistQuestionClassification (AuditChecklistQuestionID, ClassificationItemID) VALUES (2, 2), (4, 2);

@@ -62,7 +62,7 @@ INSERT INTO Resolution (ID, Name, ParentID) VALUES (1, 'Rework', -1), (2, 'Repla
 INSERT INTO FaultCategory (ID, Name, ParentID) VALUES (1, 'Product', -1), (2, 'Labelling', 1), (3, 'Process', -1), (4, 'Documentation', 3);
 INSERT INTO IncidentTemplate (ID, Name, OwnerPersonID, StatusID, IsDefaultTemplate, TargetDuration, TemplateModule)
 	VALUES (1, 'Audit non-conformance', 1, 1, 0, 14, 2), (2, 'General non-conformance', 1, 1, 1, -1, 0);
-INSERT INTO IncidentTemplateAssignedSource (ID, IncidentTemplateID, IncidentSourceTypeID) VALUES (1, 1, 1);
+INSERT INTO IncidentTemplateAssignedSource (ID, IncidentTemplateID, IncidentSourceTypeID) VALUES (7, 1, 1);
 
 INSERT INTO ReportType (ID, Name, IsVisible) VALUES (1, 'Audit finding', 1), (2, 'Near miss', 1), (3, 'Legacy report', 0);
 INSERT INTO ClassificationItem (ID, ListTypeID, ListName, ForeignID, Name, ParentID) VALUES

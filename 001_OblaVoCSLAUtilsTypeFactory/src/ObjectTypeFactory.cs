@@ -34,7 +34,7 @@ namespace OblaVo.CSLAUtils.TypeFactory
 		{
 			// The first registration of a name wins; a later one with the same name is silently
 			// ignored.
-			lock (mObjectDefinitions)
+			lock (mObjectDefinitions.SyncRoot)
 			{
 				if (!mObjectDefinitions.Contains(name))
 				{
@@ -83,7 +83,6 @@ namespace OblaVo.CSLAUtils.TypeFactory
 		public Type GetType(string name)
 		{
 			Type type = null;
-			// Reads take the SyncRoot lock, but Register adds without it.
 			lock (mObjectDefinitions.SyncRoot)
 			{
 				type = mObjectDefinitions[name] as Type;

@@ -104,22 +104,22 @@ namespace OfflineAudit.Server.WebServices.Helpers
                                 AssignOriginalAllowEditResponseTextSetting(newQuestion, auditBusinessObject, questionContract.ID);
                                 // A null or -1 severity or source means "not set", and the new
                                 // question keeps its default.
-                                if (questionContract.NoResponseNCSeverityID != null && questionContract.NoResponseNCSeverityID != -1 && questionContract.NoResponseNCSeverityID != null)
+                                if (questionContract.NoResponseNCSeverityID != null && questionContract.NoResponseNCSeverityID != -1)
                                 {
                                     newQuestion.NoResponseNcSeverityID = GetLookupItemIDFromReference(questionContract.NoResponseNCSeverityID.Value, auditContract.SeverityReferences);
                                 }
 
-                                if (questionContract.NoResponseNCSourceID != null && questionContract.NoResponseNCSourceID != -1 && questionContract.NoResponseNCSourceID != null)
+                                if (questionContract.NoResponseNCSourceID != null && questionContract.NoResponseNCSourceID != -1)
                                 {
                                     newQuestion.NoResponseNcSourceID = GetLookupItemIDFromReference(questionContract.NoResponseNCSourceID.Value, auditContract.NonConformanceSourceTypeReferences);
                                 }
 
-                                if (questionContract.PartialResponseNCSeverityID != null && questionContract.PartialResponseNCSeverityID != -1 && questionContract.PartialResponseNCSeverityID != null)
+                                if (questionContract.PartialResponseNCSeverityID != null && questionContract.PartialResponseNCSeverityID != -1)
                                 {
                                     newQuestion.PartialResponseNcSeverityID = GetLookupItemIDFromReference(questionContract.PartialResponseNCSeverityID.Value, auditContract.SeverityReferences);
                                 }
 
-                                if (questionContract.PartialResponseNCSourceID != null && questionContract.PartialResponseNCSourceID != -1 && questionContract.PartialResponseNCSourceID != null)
+                                if (questionContract.PartialResponseNCSourceID != null && questionContract.PartialResponseNCSourceID != -1)
                                 {
                                     newQuestion.PartialResponseNcSourceID = GetLookupItemIDFromReference(questionContract.PartialResponseNCSourceID.Value, auditContract.NonConformanceSourceTypeReferences);
                                 }
@@ -261,9 +261,8 @@ namespace OfflineAudit.Server.WebServices.Helpers
         /// <returns>The updated business object</returns>
         private static Audit ProcessSimpleFields(AuditContract auditContract, Audit auditBusinessObject)
         {
-            AuditUserDefinedField1Contract useDef1Contract;
-            int dummyId;
-            AuditUserDefinedField2Contract useDef2Contract;
+            AuditUserDefinedField1Contract userDefinedField1Contract;
+            AuditUserDefinedField2Contract userDefinedField2Contract;
 
             auditBusinessObject.ActualDuration = auditContract.ActualDuration ?? 0;
             // Only unit IDs 1 to 4 are kept, and anything else becomes -1. When the ID is null the
@@ -281,9 +280,8 @@ namespace OfflineAudit.Server.WebServices.Helpers
             // UserDefinedField1
             if (auditContract.UserDefinedField1ID != null && auditContract.UserDefinedField1ID != -1)
             {
-                useDef1Contract = auditContract.UserDefinedField1References.SingleOrDefault(ud => ud.ID == auditContract.UserDefinedField1ID);
-                dummyId = GetLookupItemID(useDef1Contract, auditContract.UserDefinedField1References);
-                auditBusinessObject.UserDefinedField1ID = dummyId;
+                userDefinedField1Contract = auditContract.UserDefinedField1References.SingleOrDefault(ud => ud.ID == auditContract.UserDefinedField1ID);
+                auditBusinessObject.UserDefinedField1ID = GetLookupItemID(userDefinedField1Contract, auditContract.UserDefinedField1References);
             }
             else
             {
@@ -293,9 +291,8 @@ namespace OfflineAudit.Server.WebServices.Helpers
             // UserDefinedField2
             if (auditContract.UserDefinedField2ID != null && auditContract.UserDefinedField2ID != -1)
             {
-                useDef2Contract = auditContract.UserDefinedField2References.SingleOrDefault(ud => ud.ID == auditContract.UserDefinedField2ID);
-                dummyId = GetLookupItemID(useDef2Contract, auditContract.UserDefinedField2References);
-                auditBusinessObject.UserDefinedField2ID = dummyId;
+                userDefinedField2Contract = auditContract.UserDefinedField2References.SingleOrDefault(ud => ud.ID == auditContract.UserDefinedField2ID);
+                auditBusinessObject.UserDefinedField2ID = GetLookupItemID(userDefinedField2Contract, auditContract.UserDefinedField2References);
             }
             else
             {

@@ -72,21 +72,21 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 parentID = GetLookupItemID(parentContract, references);
             }
 
-            var newUser = Customer.NewCustomer();
+            var newCustomer = Customer.NewCustomer();
 
-            newUser.Name = contract.Name ?? string.Empty;
+            newCustomer.Name = contract.Name ?? string.Empty;
             // A root item is saved with ParentID -1.
-            newUser.ParentID = parentID ?? -1;
+            newCustomer.ParentID = parentID ?? -1;
 
-            newUser = (Customer)newUser.Save();
+            newCustomer = (Customer)newCustomer.Save();
 
             // Save is treated as failed if the object is still new, invalid or has a negative id.
-            if (newUser.ID < 0 || newUser.IsNew || !newUser.IsValid)
+            if (newCustomer.ID < 0 || newCustomer.IsNew || !newCustomer.IsValid)
             {
-                ThrowItemNotFound(nameof(Customer), newUser.Name);
+                ThrowItemNotFound(nameof(Customer), newCustomer.Name);
             }
 
-            return newUser.ID;
+            return newCustomer.ID;
         }
 
         private static int GetLookupItemID(SecondaryResponseContract responseContract, IEnumerable<SecondaryResponseContract> references)
@@ -141,20 +141,20 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 parentID = GetLookupItemID(parentContract, references);
             }
 
-            var newUser = SecondaryResponse.NewAuditQuestionSecondaryAssessment();
+            var newSecondaryResponse = SecondaryResponse.NewAuditQuestionSecondaryAssessment();
 
-            newUser.Name = contract.Name ?? string.Empty;
-            newUser.ParentID = parentID ?? -1;
+            newSecondaryResponse.Name = contract.Name ?? string.Empty;
+            newSecondaryResponse.ParentID = parentID ?? -1;
 
-            newUser = (SecondaryResponse)newUser.Save();
+            newSecondaryResponse = (SecondaryResponse)newSecondaryResponse.Save();
 
             // These are the same failed-save checks as for customers.
-            if (newUser.ID < 0 || newUser.IsNew || !newUser.IsValid)
+            if (newSecondaryResponse.ID < 0 || newSecondaryResponse.IsNew || !newSecondaryResponse.IsValid)
             {
-                ThrowItemNotFound(nameof(AuditQuestionSecondaryAssessment), newUser.Name);
+                ThrowItemNotFound(nameof(AuditQuestionSecondaryAssessment), newSecondaryResponse.Name);
             }
 
-            return newUser.ID;
+            return newSecondaryResponse.ID;
         }
         #endregion
 

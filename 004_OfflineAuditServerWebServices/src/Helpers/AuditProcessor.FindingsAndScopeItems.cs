@@ -92,11 +92,11 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 {
                     // If several templates are flagged as default, the first one in list order
                     // wins.
-                    var defaultOccurrenceIncidentModule = OccurrenceIncidentTemplatesList.GetOccurrenceIncidentTemplatesList().FirstOrDefault(template => template.IsDefault);
+                    var defaultOccurrenceIncidentTemplate = OccurrenceIncidentTemplatesList.GetOccurrenceIncidentTemplatesList().FirstOrDefault(template => template.IsDefault);
 
                     // -1 means no default template exists. The incident is then left without a
                     // template.
-                    var templateID = defaultOccurrenceIncidentModule != null ? defaultOccurrenceIncidentModule.ID : -1;
+                    var templateID = defaultOccurrenceIncidentTemplate != null ? defaultOccurrenceIncidentTemplate.ID : -1;
                     if (templateID != -1)
                     {
                         var selectedTemplate = OccurrenceIncidentTemplate.GetOccurrenceIncidentTemplate(templateID);
@@ -141,7 +141,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 newOccurrenceIncident.TargetDate = occurrenceIncidentFinding.TargetDate.ToString();
 
             // Only saved incidents are recorded. Their numbers collect in mNewOccurrenceIncidents.
-            if (save == true)
+            if (save)
             {
                 var savedOccurrenceIncident = newOccurrenceIncident.Save();
                 mNewOccurrenceIncidents.Add(savedOccurrenceIncident.Number);
@@ -292,9 +292,9 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 if (actualItem == null)
                 {
                     // An ID of zero or less from the lookup skips the item.
-                    var existStandardId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.DepartmentReferences);
-                    if (existStandardId > 0)
-                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existStandardId,
+                    var existDepartmentId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.DepartmentReferences);
+                    if (existDepartmentId > 0)
+                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existDepartmentId,
                                                                                                         ScopeItemType.Department);
                 }
 
@@ -320,9 +320,9 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 if (actualItem == null)
                 {
                     // An ID of zero or less from the lookup skips the item.
-                    var existStandardId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.DocumentReferences);
-                    if (existStandardId > 0)
-                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existStandardId,
+                    var existDocumentId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.DocumentReferences);
+                    if (existDocumentId > 0)
+                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existDocumentId,
                                                                                                         ScopeItemType.Document);
                 }
 
@@ -348,9 +348,9 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 if (actualItem == null)
                 {
                     // An ID of zero or less from the lookup skips the item.
-                    var existStandardId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.SupplierReferences);
-                    if (existStandardId > 0)
-                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existStandardId,
+                    var existSupplierId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.SupplierReferences);
+                    if (existSupplierId > 0)
+                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existSupplierId,
                                                                                                         ScopeItemType.Supplier);
                 }
 
@@ -376,9 +376,9 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 if (actualItem == null)
                 {
                     // An ID of zero or less from the lookup skips the item.
-                    var existStandardId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.ProductServiceReferences);
-                    if (existStandardId > 0)
-                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existStandardId,
+                    var existProductServiceId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.ProductServiceReferences);
+                    if (existProductServiceId > 0)
+                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existProductServiceId,
                                                                                                         ScopeItemType.ProductService);
                 }
 
@@ -404,9 +404,9 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 if (actualItem == null)
                 {
                     // An ID of zero or less from the lookup skips the item.
-                    var existStandardId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.ProcessReferences);
-                    if (existStandardId > 0)
-                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existStandardId,
+                    var existProcessId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.ProcessReferences);
+                    if (existProcessId > 0)
+                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existProcessId,
                                                                                                         ScopeItemType.Process);
                 }
 
@@ -432,9 +432,9 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 if (actualItem == null)
                 {
                     // An ID of zero or less from the lookup skips the item.
-                    var existStandardId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.OtherSubjectReferences);
-                    if (existStandardId > 0)
-                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existStandardId,
+                    var existOtherSubjectId = GetLookupItemIDFromReference(scopeItem.ScopeItemID, auditContract.OtherSubjectReferences);
+                    if (existOtherSubjectId > 0)
+                        actualItem = auditBusinessObject.AuditScopeItemsCollection.AddNewAuditScopeItem(existOtherSubjectId,
                                                                                                         ScopeItemType.OtherSubject);
                 }
 

@@ -90,22 +90,22 @@ namespace OfflineAudit.Server.WebServices.Helpers
 			return newItem.ID;
 		}
 
-		private static int GetLookupItemID(RootCauseContract resolutionContract, IEnumerable<RootCauseContract> references)
+		private static int GetLookupItemID(RootCauseContract rootCauseContract, IEnumerable<RootCauseContract> references)
 		{
-			var results = RootCauseLookupList.GetRootCauseLookupList(new SimpleCondition("RootCause.ID", Operator.Equal, resolutionContract.ID));
+			var results = RootCauseLookupList.GetRootCauseLookupList(new SimpleCondition("RootCause.ID", Operator.Equal, rootCauseContract.ID));
 			if (results.Count == 0)
 			{
 				// The path is built from the contract chain in references, not from the database.
 				// For example, Name "Wiring" under parent "Electrical" under a root "Hardware"
 				// gives "Hardware\Electrical\Wiring". This only matches if the stored
 				// CalculatedPath uses the same backslash form.
-				results = RootCauseLookupList.GetRootCauseLookupList(new SimpleCondition("RootCause.CalculatedPath", Operator.Equal, GetRootCausePath(resolutionContract, references)));
+				results = RootCauseLookupList.GetRootCauseLookupList(new SimpleCondition("RootCause.CalculatedPath", Operator.Equal, GetRootCausePath(rootCauseContract, references)));
 				if (results.Count == 0)
 				{
 					// Creating the item can recurse through CreateItem and GetLookupItemID for
 					// each missing ancestor. Ancestors that already exist by ID or path are
 					// reused, not duplicated.
-					var itemID = CreateItem(resolutionContract, references);
+					var itemID = CreateItem(rootCauseContract, references);
 					results = RootCauseLookupList.GetRootCauseLookupList(new Conjunction { { "RootCause.ID", Operator.Equal, itemID } });
 				}
 			}

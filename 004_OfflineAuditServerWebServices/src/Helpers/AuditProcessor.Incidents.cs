@@ -37,7 +37,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             }
         }
 
-        private Incident CreateIncidentFromFinding(AuditIncidentFindingContract incidentFinding, Audit auditID, AuditContract contract, bool save)
+        private Incident CreateIncidentFromFinding(AuditIncidentFindingContract incidentFinding, Audit audit, AuditContract contract, bool save)
         {
             Incident newIncident = Incident.NewIncident();
 
@@ -192,7 +192,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
             var setStandard = (incidentFinding.AreaOfStandardID != null && incidentFinding.AreaOfStandardID != -1);
             if (incidentFinding.RaisedFromQuestionID != null)
             {
-                AuditChecklistQuestion incidentQuestion = GetNewQuestionForNC((int)incidentFinding.RaisedFromQuestionID, auditID);
+                AuditChecklistQuestion incidentQuestion = GetNewQuestionForNC((int)incidentFinding.RaisedFromQuestionID, audit);
 
                 if (incidentQuestion != null)
                 {
@@ -228,7 +228,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
                 newIncident.RaisedAgainstAreaOfStandardID = GetLookupItemIDFromReference((int)incidentFinding.AreaOfStandardID, contract.AreaOfStandardReferences);
             }
 
-            newIncident.AuditID = auditID.ID;
+            newIncident.AuditID = audit.ID;
 
             // Broken rules are evaluated before saving so that IsValid reflects the filled-in
             // values.
@@ -259,7 +259,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
         /// for that result is used unless editing is allowed, in which case the typed response is
         /// used. NotSpecified, or any other value, gives an empty string.
         /// </summary>
-        private static string GetQuestionReponse(AuditChecklistQuestion question)
+        private static string GetQuestionResponse(AuditChecklistQuestion question)
         {
             string response = string.Empty;
 
@@ -291,7 +291,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 
         private string GetIncidentDetails(AuditChecklistQuestion question)
         {
-            var response = GetQuestionReponse(question);
+            var response = GetQuestionResponse(question);
 
             // The parent of the question's collection is expected to be an AuditChecklist;
             // checklist.Title is read without a null check.

@@ -5,8 +5,6 @@ namespace OfflineAudit.Server.WebServices.Helpers
     using System.Linq;
     using OfflineAudit.DataContracts.AuditService;
     using OfflineAudit.DataContracts.BusinessObjects;
-    using AttachmentTypeContract = OfflineAudit.DataContracts.AuditService.AttachmentTypeContract;
-    using AssetRegisterContract = OfflineAudit.DataContracts.AuditService.AssetRegisterContract;
     using OblaVo.Bacchus.BusinessObjects.Audits;
     using OblaVo.Bacchus.BusinessObjects.Occurrences.Classification;
     using OblaVo.Bacchus.BusinessObjects.Incidents;
@@ -260,24 +258,24 @@ namespace OfflineAudit.Server.WebServices.Helpers
             return result[0].ID;
         }
 
-        private static int GetLookupItemIDFromReference(int areaOfStandardID, IEnumerable<SecondaryResponseContract> references)
+        private static int GetLookupItemIDFromReference(int secondaryResponseID, IEnumerable<SecondaryResponseContract> references)
         {
             // Single requires the referenced ID to appear exactly once in the supplied references;
             // zero or duplicate matches throw. The same rule holds for every overload below.
-            var storedDisposition = references.Single(r => r.ID == areaOfStandardID);
-            return GetLookupItemID(storedDisposition, references);
+            var storedSecondaryResponse = references.Single(r => r.ID == secondaryResponseID);
+            return GetLookupItemID(storedSecondaryResponse, references);
         }
 
         private static int GetLookupItemIDFromReference(int areaOfStandardID, IEnumerable<AreaOfStandardContract> references)
         {
-            var storedDisposition = references.Single(r => r.ID == areaOfStandardID);
-            return GetLookupItemID(storedDisposition, references);
+            var storedAreaOfStandard = references.Single(r => r.ID == areaOfStandardID);
+            return GetLookupItemID(storedAreaOfStandard, references);
         }
 
         private static int GetLookupItemIDFromReference(int resolutionID, IEnumerable<ResolutionContract> references)
         {
-            var storedDisposition = references.Single(r => r.ID == resolutionID);
-            return GetLookupItemID(storedDisposition, references);
+            var storedResolution = references.Single(r => r.ID == resolutionID);
+            return GetLookupItemID(storedResolution, references);
         }
 
         private static int GetLookupItemIDFromReference(int personID, IEnumerable<PersonContract> references, IEnumerable<CustomerContract> customerReferences,  IEnumerable<SupplierContract> supplierReferences)
@@ -324,14 +322,14 @@ namespace OfflineAudit.Server.WebServices.Helpers
         
         private static int GetLookupItemIDFromReference(int faultCategoryID, IEnumerable<FaultCategoryContract> references)
         {
-            var storedDisposition = references.Single(r => r.ID == faultCategoryID);
-            return GetLookupItemID(storedDisposition, references);
+            var storedFaultCategory = references.Single(r => r.ID == faultCategoryID);
+            return GetLookupItemID(storedFaultCategory, references);
         }
 
        private static int GetLookupItemIDFromReference(int rootCauseID, IEnumerable<RootCauseContract> references)
         {
-            var storedDisposition = references.Single(r => r.ID == rootCauseID);
-            return GetLookupItemID(storedDisposition, references);
+            var storedRootCause = references.Single(r => r.ID == rootCauseID);
+            return GetLookupItemID(storedRootCause, references);
         }
 
         private static int GetLookupItemIDFromReference(int severityID, IEnumerable<SeverityContract> references)

@@ -221,14 +221,12 @@ namespace OfflineAudit.Server.WebServices.Helpers
 
     private static Audit ProcessAuditees(AuditContract auditContract, Audit auditBusinessObject)
     {
-      // Get all teh auditees
+      // Get all the auditees
       var auditees =
         auditBusinessObject.AuditeesCollection.Cast<Auditee>();
 
-      foreach (var c in auditContract.Auditees)
+      foreach (var theAuditee in auditContract.Auditees)
       {
-        var theAuditee = c;
-
         // Get the associated person.
         var personContract = auditContract.PersonReferences.FirstOrDefault(p => p.ID == theAuditee.PersonID);
 
@@ -242,7 +240,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
         if (auditees.SingleOrDefault(p => p.PersonID == personID) == null)
         {
           var newAuditee = auditBusinessObject.AuditeesCollection.AddNewAuditee(personID);
-          newAuditee.Note = c.Note ?? string.Empty;
+          newAuditee.Note = theAuditee.Note ?? string.Empty;
         }
       }
       return auditBusinessObject;
@@ -252,10 +250,8 @@ namespace OfflineAudit.Server.WebServices.Helpers
     {
       var auditors = auditBusinessObject.AuditorsCollection.Cast<Auditor>();
 
-      foreach (var c in auditContract.Auditors)
+      foreach (var theAuditor in auditContract.Auditors)
       {
-        var theAuditor = c;
-
         // Get the associated person.
         var personContract = auditContract.PersonReferences.FirstOrDefault(p => p.ID == theAuditor.PersonID);
 
@@ -271,7 +267,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
           // The lead flag is set when this auditor is the contract's lead auditor; both are
           // client-side person IDs.
           var newAuditor = auditBusinessObject.AuditorsCollection.AddNewAuditor(personID, theAuditor.PersonID == auditContract.LeadAuditorPersonID);
-          newAuditor.Note = c.Note ?? string.Empty;
+          newAuditor.Note = theAuditor.Note ?? string.Empty;
         }
       }
 
@@ -288,13 +284,13 @@ namespace OfflineAudit.Server.WebServices.Helpers
 
         // Like the loop above, this matches the resolved person id on PersonID; if none matches,
         // the lead auditor is added.
-        if (incomingAuditors.Select(p => p.PersonID).Contains((int)leadAuditorID)) // The lead auditor is already in the list.
+        if (incomingAuditors.Select(p => p.PersonID).Contains(leadAuditorID)) // The lead auditor is already in the list.
         {
           incomingAuditors.Single(p => p.PersonID == leadAuditorID).IsLeadAuditor = true;  // Set the flag.
           return auditBusinessObject;
         }
 
-        auditBusinessObject.AuditorsCollection.AddNewAuditor((int)leadAuditorID, true); // Add the lead auditor to the audit
+        auditBusinessObject.AuditorsCollection.AddNewAuditor(leadAuditorID, true); // Add the lead auditor to the audit
       }
 
       return auditBusinessObject;

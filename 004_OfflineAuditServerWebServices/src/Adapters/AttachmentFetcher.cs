@@ -25,22 +25,22 @@ namespace OfflineAudit.Server.WebServices.Adapters
                 FileSize = reader.GetInt64(0)
             };
 
-            long rData = reader.GetBytes(1,
+            long bytesRead = reader.GetBytes(1,
                                          offset*
                                          chunksize
                                         , data, 0, chunksize);
 
-            if (rData == chunksize)
+            if (bytesRead == chunksize)
             {
                 dataContractAttachmentData.ChunkData = data;
-                dataContractAttachmentData.ChunkSize = (int)rData;
+                dataContractAttachmentData.ChunkSize = (int)bytesRead;
             }
             else
             {
-                var zerobytes = new byte[rData];
-                Array.Copy(data, 0, zerobytes, 0, rData);
-                dataContractAttachmentData.ChunkData = zerobytes;
-                dataContractAttachmentData.ChunkSize = (int)rData;
+                var partialChunk = new byte[bytesRead];
+                Array.Copy(data, 0, partialChunk, 0, bytesRead);
+                dataContractAttachmentData.ChunkData = partialChunk;
+                dataContractAttachmentData.ChunkSize = (int)bytesRead;
             }
             return dataContractAttachmentData;
         }
@@ -58,7 +58,7 @@ namespace OfflineAudit.Server.WebServices.Adapters
                 };
         }
 
-        private static AttachmentData GetTagChunk(System.Data.IDataRecord dbRead, int attachmentId, long offset, int chunksize, string extension, string roExt)
+        private static AttachmentData GetTagChunk(System.Data.IDataRecord dbRead, int attachmentId, long offset, int chunksize, string extension, string readOnlyFileExtension)
         {
             var identity = (BacchusIdentity)Thread.CurrentPrincipal.Identity;
             var idPart = string.Format("DB_{0}_USERID_{1}_{2}{3}", identity.ConnectionName, identity.UserID, attachmentId, extension);
@@ -80,7 +80,7 @@ namespace OfflineAudit.Server.WebServices.Adapters
                         var allowChangeConfidentialTags = AuthorisationManager.Instance.IsAllowed(SecurableCommandID.DocumentCanChangeConfidentialTags, documentRevision);
                         var sessionData = DocumentWordTagHelper.SaveDocumentSessionData(documentRevision, false,
                         allowChangeTags, allowChangeContractTags, allowChangePublicTags, allowChangeConfidentialTags);
-                        if (!String.IsNullOrEmpty(roExt) && roExt.ToLowerInvariant() == ".pdf")
+                        if (!String.IsNullOrEmpty(readOnlyFileExtension) && readOnlyFileExtension.ToLowerInvariant() == ".pdf")
                         {
                             data = DocumentPDFTagHelper.UpdateTags(data, documentRevision, string.Empty);
                         }
@@ -152,10 +152,10 @@ namespace OfflineAudit.Server.WebServices.Adapters
                 if (!dbRead.Read()) return null;
                 {
                     var extension = dbRead.GetString(2);
-                    var roExt = dbRead["ReadOnlyFileExtension"].ToString();
+                    var readOnlyFileExtension = dbRead["ReadOnlyFileExtension"].ToString();
                     return DocumentWordTagHelper.IsOfficePluginAttachmentFileType(extension) ||
-                           !String.IsNullOrEmpty(roExt) && roExt.ToLowerInvariant() == ".pdf" 
-                            ? GetTagChunk(dbRead, attachmentFileID, offset, chunksize, extension,roExt) 
+                           !String.IsNullOrEmpty(readOnlyFileExtension) && readOnlyFileExtension.ToLowerInvariant() == ".pdf" 
+                            ? GetTagChunk(dbRead, attachmentFileID, offset, chunksize, extension,readOnlyFileExtension) 
                             : GetChunk(dbRead, offset, chunksize);
                 }
             }

@@ -301,12 +301,12 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
                 afterAuditHistoryLookup.AddRange(LastAuditList.GetLastAuditListByPrimaryScope(audit.ID, mainScopeItem.Type, mainScopeItem.ID).Cast<Audit>());
             }
 
-            foreach (Audit audit1 in afterAuditHistoryLookup)
+            foreach (Audit historicalAudit in afterAuditHistoryLookup)
             {
                 // This checks in the constructed list to see if our audit has already been added.
-                if (historicalAuditObjects.Count(p => p.ID == audit1.ID) == 0)
+                if (historicalAuditObjects.Count(p => p.ID == historicalAudit.ID) == 0)
                 {
-                    historicalAuditObjects.Add(HistoricalFromBusinessObject(audit1));
+                    historicalAuditObjects.Add(HistoricalFromBusinessObject(historicalAudit));
                 }
             }
 

@@ -50,8 +50,8 @@ namespace OfflineAudit.Server.WebServices.Helpers
 
 		private static bool UploadChunk(Guid auditKey, int attachmentId, int attachmentItemId, long chunkSize, long chunkIndex, byte[] chunk)
 		{
-			Guid attachmentItemkey = GetAttachmentItemKeyByAuditKeyAttachmentIdAndAttachmentItemId(auditKey, attachmentId, attachmentItemId);
-			if (InsertNewChunk(attachmentItemkey, chunkIndex, chunkSize, chunk))
+			Guid attachmentItemKey = GetAttachmentItemKeyByAuditKeyAttachmentIdAndAttachmentItemId(auditKey, attachmentId, attachmentItemId);
+			if (InsertNewChunk(attachmentItemKey, chunkIndex, chunkSize, chunk))
 			{
 				// Completion is checked per attachment, not per item, so one item finishing does
 				// not report true while its sibling items are still incomplete.
@@ -65,8 +65,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 		/// </summary>
 		private static bool IsAttachmentCompleted(Guid auditKey, int attachmentID)
 		{
-			bool completed = AttachmentDBHelper.IsAttachmentCompleted(auditKey, attachmentID);
-			return completed;
+			return AttachmentDBHelper.IsAttachmentCompleted(auditKey, attachmentID);
 		}
 
 		private static Guid GetAttachmentItemKeyByAuditKeyAttachmentIdAndAttachmentItemId(Guid auditKey, int attachmentId, int attachmentItemId)
@@ -74,9 +73,9 @@ namespace OfflineAudit.Server.WebServices.Helpers
 			return AttachmentDBHelper.GetAttachmentItemKey(auditKey, attachmentId, attachmentItemId);
 		}
 
-		private static bool InsertNewChunk(Guid attachmentItemkey, long chunkIndex, long chunkSize, byte[] chunk)
+		private static bool InsertNewChunk(Guid attachmentItemKey, long chunkIndex, long chunkSize, byte[] chunk)
 		{
-			return AttachmentDBHelper.InsertNewAuditAttachmentItemData(attachmentItemkey, chunkIndex, chunkSize, chunk);
+			return AttachmentDBHelper.InsertNewAuditAttachmentItemData(attachmentItemKey, chunkIndex, chunkSize, chunk);
 		}
 
 		#region new methods
@@ -124,8 +123,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 			// Read as text: the XML was written to a StringBuilder and so declares utf-16.
 			XmlReader reader = XmlReader.Create(new StringReader(xml));
 
-			object deserializedAudit = serializer.ReadObject(reader);
-			return (AuditContract)deserializedAudit;
+			return (AuditContract)serializer.ReadObject(reader);
 
 		}
 		#endregion
@@ -145,31 +143,30 @@ namespace OfflineAudit.Server.WebServices.Helpers
 		{
 			List<CachedAttachment> attachments = AttachmentDBHelper.GetAttachmentsForAudit(uploadTicket);
 			AuditContract auditContract = GetAudit(uploadTicket);
-		    foreach (CachedAttachment item in attachments)
+		    foreach (CachedAttachment auditAttachment in attachments)
 		    {
-		        var auditAttachment = item;
-                auditAttachment.AttachmentItems = AttachmentDBHelper.GetAttachmentItems(item.Key);
+                auditAttachment.AttachmentItems = AttachmentDBHelper.GetAttachmentItems(auditAttachment.Key);
                 AuditAttachment bAttachment;
                 // A negative ID marks an attachment created offline, so it is always added as new;
                 // a positive ID updates the existing attachment, or adds a new one if none has
                 // that ID.
-                if (item.ID < 0 || auditBusinessObject.AuditAttachmentsCollection.ItemByID(item.ID) == null)
+                if (auditAttachment.ID < 0 || auditBusinessObject.AuditAttachmentsCollection.ItemByID(auditAttachment.ID) == null)
 
                     bAttachment = (AuditAttachment)auditBusinessObject.AuditAttachmentsCollection.AddNewAttachment();
                 else
                 {
-                    bAttachment = (AuditAttachment)auditBusinessObject.AuditAttachmentsCollection.ItemByID(item.ID);
+                    bAttachment = (AuditAttachment)auditBusinessObject.AuditAttachmentsCollection.ItemByID(auditAttachment.ID);
                 }
                 bAttachment.Name = auditAttachment.AttachmentName;
                 bAttachment.StorageType = FileStorageType.Database;
                 // Only positive question IDs are linked; a matching mapping replaces the original
                 // ID with the first new ID found, otherwise the original ID is kept.
-                if (item.ChecklistQuestionID > 0)
+                if (auditAttachment.ChecklistQuestionID > 0)
                 {
-                    bAttachment.ChecklistQuestionID = item.ChecklistQuestionID;
-                    if (checklistQuestionMapping != null && checklistQuestionMapping.Any(q => q.OriginalChecklistQuestionId == item.ChecklistQuestionID))
+                    bAttachment.ChecklistQuestionID = auditAttachment.ChecklistQuestionID;
+                    if (checklistQuestionMapping != null && checklistQuestionMapping.Any(q => q.OriginalChecklistQuestionId == auditAttachment.ChecklistQuestionID))
                     {
-                        var matches = checklistQuestionMapping.Where(q => q.OriginalChecklistQuestionId == item.ChecklistQuestionID);
+                        var matches = checklistQuestionMapping.Where(q => q.OriginalChecklistQuestionId == auditAttachment.ChecklistQuestionID);
                         if (matches.Any())
                         {
                             bAttachment.ChecklistQuestionID = matches.First().NewChecklistQuestionId;
@@ -189,7 +186,7 @@ namespace OfflineAudit.Server.WebServices.Helpers
 		            bAttachmentItem.IsEmbedded = true;
 		        }
 		        //get database attachment items from contract
-		        AuditAttachmentContract attachmentContract = auditContract.Attachments.SingleOrDefault(p => p.ID==auditAttachment.ID && p.Items.Count(q=>q.Type == OfflineAudit.DataContracts.AuditService.AttachmentTypeContract.DataBase) > 0);
+		        AuditAttachmentContract attachmentContract = auditContract.Attachments.SingleOrDefault(p => p.ID==auditAttachment.ID && p.Items.Count(q=>q.Type == AttachmentTypeContract.DataBase) > 0);
 		        if (attachmentContract != null)
 		        {
 		            foreach (AuditAttachmentItemContract itemContract in attachmentContract.Items)
@@ -199,9 +196,9 @@ namespace OfflineAudit.Server.WebServices.Helpers
 		                if (itemContract.Type == AttachmentTypeContract.DataBase && itemContract.ID < 0)
 		                {
 		                    //this is a database attachment item
-		                    var bFileField = (AuditAttachmentItem)bAttachment.AttachmentItems.AddNewAttachmentItem();
-		                    bFileField.AbsolutePath = itemContract.Url;
-		                    bFileField.IsIndex = itemContract.IsIndex;
+		                    var bDatabaseItem = (AuditAttachmentItem)bAttachment.AttachmentItems.AddNewAttachmentItem();
+		                    bDatabaseItem.AbsolutePath = itemContract.Url;
+		                    bDatabaseItem.IsIndex = itemContract.IsIndex;
 		                }
 		            }
 		        }

@@ -110,10 +110,10 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
             // to whichever comes first in the descending sort.
             if (auditorsCheckoutsForAudit.Any())
             {
-                var orderedChecklists = from p in auditorsCheckoutsForAudit orderby p.CheckoutDateTime descending select p;
-                var mostRecentChecklist = orderedChecklists.First();
+                var orderedCheckouts = from p in auditorsCheckoutsForAudit orderby p.CheckoutDateTime descending select p;
+                var mostRecentCheckout = orderedCheckouts.First();
 
-                auditContract.CheckoutIdentifier = mostRecentChecklist.CheckoutKey;
+                auditContract.CheckoutIdentifier = mostRecentCheckout.CheckoutKey;
             }
 
             // Each step sets its own part of the contract and returns the same instance. The
@@ -138,9 +138,7 @@ namespace OfflineAudit.Server.WebServices.DataContractTranslator
         /// </summary>
         private AuditContract HistoricalFromBusinessObject(Audit audit)
         {
-            AuditContract auditContract = CommonFromBusinessObject(audit);
-
-            return auditContract;
+            return CommonFromBusinessObject(audit);
         }
 
         /// <summary>
